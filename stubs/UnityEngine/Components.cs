@@ -75,6 +75,23 @@ namespace UnityEngine
         public CollisionFlags Move(Vector3 motion)
         {
             CollisionFlags flags = CollisionFlags.None;
+            // First out of any solid it was put inside, along the shortest way.
+            foreach (Collider solid in EngineHost.Solids(gameObject))
+            {
+                if (!Overlaps(solid)) continue;
+                Vector3 m1, h1, m2, h2, push = Vector3.zero;
+                Box(out m1, out h1);
+                solid.Box(out m2, out h2);
+                float best = float.MaxValue;
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    float up = Get(m2, axis) + Get(h2, axis) - (Get(m1, axis) - Get(h1, axis));
+                    float down = Get(m2, axis) - Get(h2, axis) - (Get(m1, axis) + Get(h1, axis));
+                    float shortest = up < -down ? up : down;
+                    if (Math.Abs(shortest) < best) { best = Math.Abs(shortest); push = Vector3.zero; Set(ref push, axis, shortest); }
+                }
+                transform.position += push;
+            }
             float[] move = { motion.y, motion.x, motion.z };
             for (int step = 0; step < 3; step++)
             {

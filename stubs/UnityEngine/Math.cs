@@ -23,7 +23,7 @@ namespace UnityEngine
             float cos = Mathf.Clamp((from.x * to.x + from.y * to.y) / d, -1, 1);
             return (float)Math.Acos(cos) * Mathf.Rad2Deg;
         }
-        public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
+        public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y); }
     }
 
     public struct Vector3
@@ -74,7 +74,7 @@ namespace UnityEngine
             if (sqr < Mathf.Epsilon) return vector;
             return vector - planeNormal * (Dot(vector, planeNormal) / sqr);
         }
-        public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
+        public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z); }
     }
 
     public struct Quaternion
@@ -117,7 +117,7 @@ namespace UnityEngine
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
         }
-        static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
+        static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a == 0 ? 0 : a; }
 
         public static Quaternion LookRotation(Vector3 forward)
         {
