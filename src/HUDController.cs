@@ -96,13 +96,13 @@ public class HUDController : MonoBehaviour
     }
 
     /// <summary>
-    /// Resume sets everything back but never clears m_IsPaused, so the next Escape press calls
-    /// SetPauseState(true) again, which matches the stored value and does nothing.
+    /// Resume sets everything back and clears m_IsPaused, so the next Escape press pauses again.
     /// </summary>
     public void Resume()
     {
         audioSource.clip = audioClip;
         audioSource.Play();
+        m_IsPaused = false;
         m_HUDMenu.SetActive(true);
         m_PauseMenu.SetActive(false);
 

@@ -86,7 +86,7 @@ public class SwordMov : MonoBehaviour {
   }
 
   public void RotateVisual(float rotation) {
-
+    visualContainer.localRotation = Quaternion.Euler(0, 0, rotation);
   }
 
   public bool CanReturn() {
