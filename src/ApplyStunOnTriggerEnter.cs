@@ -33,8 +33,9 @@ public class ApplyStunOnTriggerEnter : MonoBehaviour
                 if (unusedStunable != null)
                 {
                     unusedStunable.StunForDelay(delay);
-                    // Pushes the target away from this object along the line between them.
-                    collider.gameObject.transform.Translate((collider.gameObject.transform.position - gameObject.transform.position).normalized * m_PushbackValue);
+                    // Pushes the target away from this object along the line between them, in
+                    // world space so the target's own rotation does not turn the push.
+                    collider.gameObject.transform.Translate((collider.gameObject.transform.position - gameObject.transform.position).normalized * m_PushbackValue, Space.World);
                 }
             }
         }

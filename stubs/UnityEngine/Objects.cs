@@ -358,8 +358,6 @@ namespace UnityEngine
             return new Vector3(local.x / s.x, local.y / s.y, local.z / s.z);
         }
 
-        /// <summary>Moves along the given vector turned by this object's rotation (Space.Self).</summary>
-        public void Translate(Vector3 translation) { position += rotation * translation; }
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : rotation * translation;
