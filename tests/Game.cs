@@ -16,6 +16,7 @@ static class Game
         Time.timeScale = 1;
         Application.quitRequested = false;
         Input.SetState(new string[0], new Dictionary<string, float>());
+        EngineHost.Frame();
         EngineHost.LoadScene(scene);
     }
 
@@ -45,8 +46,7 @@ static class Game
         return string.Format(CultureInfo.InvariantCulture, "mouse={0},{1}", s.x, s.y);
     }
 
-    public static T Field<T>(object target, string name)
-    {
-        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-    }
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    public static T Field<T>(object target, string name) { return (T)target.GetType().GetField(name, Any).GetValue(target); }
+    public static void SetField(object target, string name, object value) { target.GetType().GetField(name, Any).SetValue(target, value); }
 }
