@@ -146,13 +146,12 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public float mass = 1f;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-        /// <summary>A non-kinematic body moves by the velocity change the force gives, over one physics step.</summary>
+        /// <summary>A non-kinematic body of unit mass moves by the velocity change the force gives, over one physics step.</summary>
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
         {
-            if (!isKinematic) transform.position += force / mass * Time.fixedDeltaTime;
+            if (!isKinematic) transform.position += force * Time.fixedDeltaTime;
         }
     }
 
