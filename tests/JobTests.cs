@@ -12,6 +12,13 @@ public class JobTests
 {
     static SideViewController Player() { return Get<SideViewController>("Player"); }
 
+    static int FramesUntil(string shown)
+    {
+        int frames = 1;
+        while (!Play("1").Contains(shown) && frames < 500) frames++;
+        return frames;
+    }
+
     /// <summary>Throws the sword at a world point, holds it there, then lets it come back.</summary>
     static void Throw(float x, float y) { Play("20 Fire1 " + Aim(x, y), "60"); }
 
@@ -51,6 +58,7 @@ public class JobTests
         Load("MainMenu");
         Assert.Contains("[Label] Level1", Play("1"));
         LevelManager first = LevelManager.Instance;
+        Get<LevelButton>("LevelButton").m_SceneName = "Unknown";
         Play("call LevelButton OnClick Level1");
         Assert.True(Get<AudioSource>("LevelButton").isPlaying);
         Play("23");
@@ -132,6 +140,9 @@ public class JobTests
         Put("Player", 128.9f, 1);
         Play("2", "5 Fire1");
         Assert.Null(Find("Sword(Clone)"));
+        Put("Player", 120, 1);
+        Play("2", "2 Fire1");
+        Assert.NotNull(Find("Sword(Clone)"));
     }
 
     [Fact]
@@ -219,6 +230,8 @@ public class JobTests
         Play("65");
         GameObject arrow = Find("Arrow(Clone)");
         Assert.True(arrow.transform.position.x < 21.5f);
+        Play("30");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<ArrowMove>());
         Play("200");
         Assert.False(arrow);
 
@@ -253,7 +266,11 @@ public class JobTests
         Assert.Equal(100, GameController.instance.GetScore());
         Assert.False(melee.transform.FindChild("MeleeVisual").gameObject.activeSelf);
         Assert.False(melee.GetComponent<CapsuleCollider>().enabled);
-        Play("50");
+        Assert.False(melee.transform.FindChild("MeleeVisual").GetComponent<BoxCollider>().enabled);
+        float textY = At("ScoreText(Clone)").y;
+        Play("10");
+        Assert.True(At("ScoreText(Clone)").y > textY);
+        Play("40");
         Assert.False(melee);
         Assert.Null(Find("ScoreText(Clone)"));
 
@@ -262,9 +279,10 @@ public class JobTests
         EnemyAI summoner = Get<EnemyAI>("Summoner");
         Assert.Null(Find("SummonedEnemy(Clone)"));
         Play("100");
-        Assert.Equal(2, Array.FindAll(GameObject.FindGameObjectsWithTag("Enemy"), e => e.name == "SummonedEnemy(Clone)").Length);
+        GameObject[] summoned = Array.FindAll(GameObject.FindGameObjectsWithTag("Enemy"), e => e.name == "SummonedEnemy(Clone)");
+        Assert.Equal(2, summoned.Length);
+        Assert.True(Vector3.Distance(summoned[0].transform.position, summoned[1].transform.position) > 3);
         Assert.True(summoner.m_Summon.invocationSound.isPlaying);
-        Assert.Equal(39f, At("SummonedEnemy(Clone)").x, 0);
     }
 
     [Fact]
@@ -282,6 +300,8 @@ public class JobTests
         Assert.Null(Find("DoorKeeper"));
         Play("30");
         Assert.True(At("MainCamera").x > cameraX + 10);
+        Play("300");
+        Assert.True(At("MainCamera").x < 20);
     }
 
     [Fact]
@@ -320,7 +340,9 @@ public class JobTests
         Assert.False(Find("GameController").GetComponents<AudioSource>()[1].enabled);
         Assert.DoesNotContain("PlayerVisual", Host.Screen());
         Assert.Null(Find("ScreenDead"));
-        string screen = Play("25");
+        Play("20");
+        Assert.Null(Find("ScreenDead"));
+        string screen = Play("5");
         Assert.Contains("[Sentence] You were caught by the order", screen);
     }
 
@@ -400,14 +422,15 @@ public class JobTests
         Assert.Contains("[Sentence] You escaped the dungeon", screen);
         Assert.Contains("[NumberEnemies] 0 of 5 enemies killed", screen);
         Assert.DoesNotContain("[Retry]", screen);
-        Assert.Contains("[Time] Time bonus", Play("110"));
-        screen = Play("100");
-        Assert.Matches(@"\[FinalScore\] 37\d\d", screen);
-        Assert.DoesNotContain("[Grade]", screen);
-        Assert.Contains("[Grade] <B>", Play("25"));
-        Assert.Contains("[Retry] Retry", Play("25"));
-        Assert.DoesNotContain("[Exit] Exit", Host.Screen());
-        Assert.Contains("[Exit] Exit", Play("50"));
+        screen = Play("110");
+        Assert.Contains("[Time] Time bonus", screen);
+        Assert.Matches(@"\[ScoreTime\] \d{3}\n", screen);
+        Assert.InRange(FramesUntil("[FinalScore] 3"), 80, 100);
+        Assert.Matches(@"\[FinalScore\] 37\d\d\n", Host.Screen());
+        Assert.DoesNotContain("[Grade]", Host.Screen());
+        Assert.InRange(FramesUntil("[Grade] <B>"), 24, 26);
+        Assert.InRange(FramesUntil("[Retry] Retry"), 24, 26);
+        Assert.InRange(FramesUntil("[Exit] Exit"), 49, 51);
     }
 
     [Fact]
@@ -436,6 +459,14 @@ public class JobTests
         float x = At("MainCamera").x;
         Play("100 Right_Horizontal=1");
         Assert.Equal(x + 5, At("MainCamera").x, 0);
+
+        float y = At("MainCamera").y;
+        Put("Player", 22, 6);
+        Play("1");
+        Assert.Equal(y, At("MainCamera").y, 3);
+        Put("Player", 22, 20);
+        Play("1");
+        Assert.True(At("MainCamera").y > y + 1);
     }
 
     [Fact]

@@ -49,6 +49,25 @@ public class RuleTests
     }
 
     [Fact]
+    public void EachExitPathEndsTheLevelAsAWin()
+    {
+        Level();
+        Find("Exit").tag = "Untagged";
+        Put("Player", 8, 9);
+        Play("2");
+        Assert.Equal("You escaped the dungeon and are free to destroy the order.", Text("Sentence"));
+
+        Level();
+        Object.Destroy(Get<SceneManagement>("Exit"));
+        Put("Player", 8, 9);
+        Play("2");
+        Assert.Equal("You escaped the dungeon and are free to destroy the order.", Text("Sentence"));
+        Assert.NotNull(Find("ScreenDead"));
+        Assert.False(Player().GetIsAlive());
+        Assert.False(Find("GameController").GetComponents<AudioSource>()[1].enabled);
+    }
+
+    [Fact]
     public void LevelClockTruncatesAndTurnsYellowThenRedForGood()
     {
         Load("Level1");
@@ -56,12 +75,12 @@ public class RuleTests
         clock.m_SecondMax = 5.7f;
         clock.timeForYellow = 124;
         clock.timeForRed = 123;
-        Play("34");
+        Play("5");
         Assert.Equal(2, clock.GetMinutes());
         Assert.Equal(5, clock.GetSeconds());
         Text time = HUDController.Instance.m_Time;
         Assert.Equal(Color.black, time.color);
-        Play("60");
+        Play("89");
         Assert.Equal(Color.yellow, time.color);
         Play("50");
         Assert.Equal(Color.red, time.color);
@@ -107,6 +126,10 @@ public class RuleTests
         Play("2");
         Assert.True(bow.GetBool("Walking"));
         Assert.False(bow.GetBool("AttackRange"));
+        Put("RangedEnemy", 18, 1);
+        Play("1");
+        Assert.True(bow.GetBool("Walking"));
+        Assert.False(bow.GetBool("AttackRange"));
         Put("RangedEnemy", 17, 1);
         Play("1");
         Assert.True(bow.GetBool("Walking"));
@@ -129,6 +152,10 @@ public class RuleTests
         wave.transform.position = new Vector3(0, 1, 0);
         Stunable stunable = Get<Stunable>("MeleeEnemy");
         Collider enemy = Get<CapsuleCollider>("MeleeEnemy");
+        Animator animator = Get<Animator>("MeleeVisual");
+        Put("Player", 5, 1);
+        Play("3");
+        Assert.True(animator.GetBool("AttackMelee"));
         SetField(wave, "m_TimePass", 5f);
         wave.gameObject.SendMessage("OnTriggerEnter", enemy);
         Assert.Equal(0.5f, Field<float>(stunable, "m_StunDelayInSecond"), 3);
@@ -141,8 +168,10 @@ public class RuleTests
         Assert.Equal(8.8f, At("MeleeEnemy").x, 3);
         Play("45");
         Assert.NotNull(Find("StunFX"));
+        Assert.True(animator.GetBool("AttackMelee"));
         Play("10");
         Assert.Null(Find("StunFX"));
+        Assert.False(animator.GetBool("AttackMelee"));
         Assert.False(Field<bool>(Get<EnemyAI>("MeleeEnemy"), "m_IsStuned"));
     }
 
