@@ -68,6 +68,17 @@ public class RuleTests
     }
 
     [Fact]
+    public void AHitAfterAWinKeepsTheWinScreen()
+    {
+        Level();
+        Put("Player", 8, 9);
+        Play("2", "call Player GetHit", "250");
+        Assert.Equal("You escaped the dungeon and are free to destroy the order.", Text("Sentence"));
+        Assert.NotEqual("0", Text("ScoreTime"));
+        Assert.NotEqual("Time remaining : 00:00", Text("TimeDelay"));
+    }
+
+    [Fact]
     public void LevelClockTruncatesAndTurnsYellowThenRedForGood()
     {
         Load("Level1");

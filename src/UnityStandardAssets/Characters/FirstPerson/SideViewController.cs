@@ -390,9 +390,9 @@ namespace UnityStandardAssets.Characters.FirstPerson {
 
     private bool m_DeathSoundOnce;
     public void GetHit() {
-      // Hits are ignored while invulnerable or teleporting. The scream plays once even if further
-      // hits arrive.
-      if(!IsInvulnerable && !m_IsTeleporting) {
+      // Hits are ignored once the player is no longer alive (after a win or a death), and while
+      // invulnerable or teleporting. The scream plays once.
+      if(m_IsAlive && !IsInvulnerable && !m_IsTeleporting) {
         if (!m_DeathSoundOnce) {
           deadScream.Play();
           m_DeathSoundOnce = true;
