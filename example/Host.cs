@@ -94,7 +94,7 @@ public static class Host
         return angles.sqrMagnitude > 0.01f ? " turned " + angles : "";
     }
 
-    /// <summary>The scene and time, then each active object with a renderer, each Text and Image shown.</summary>
+    /// <summary>The scene and time, then each active object with a renderer, each Text and Image shown, each sound playing.</summary>
     public static string Screen()
     {
         StringBuilder s = new StringBuilder();
@@ -105,6 +105,8 @@ public static class Host
             if (t.enabled) s.AppendFormat("  [{0}] {1}\n", t.gameObject.name, t.text);
         foreach (Image i in UnityEngine.Object.FindObjectsOfType<Image>())
             if (i.enabled && i.sprite) s.AppendFormat("  [{0}] <{1}>\n", i.gameObject.name, i.sprite.name);
+        foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+            foreach (AudioClip clip in a.clipsPlaying) s.AppendFormat("  (sound) {0}: {1}\n", a.gameObject.name, clip.name);
         return s.ToString();
     }
 }

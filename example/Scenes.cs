@@ -161,7 +161,7 @@ public static class Scenes
         GameObject gameControllerObject = Make("GameController", Vector3.zero, null, "GameController");
         AudioSource intro = Sound(gameControllerObject, "music intro", 3f);
         intro.Play();
-        Sound(gameControllerObject, "music loop", 60f);
+        Sound(gameControllerObject, "music loop", 60f).loop = true;
         Music music = gameControllerObject.AddComponent<Music>();
         music.m_PlayIntro = true;
         GameController gameController = gameControllerObject.AddComponent<GameController>();
@@ -211,7 +211,7 @@ public static class Scenes
         GameObject swordOrigin = Make("SwordOrigin", new Vector3(0, 0.5f, 0), player);
         GameObject throwPoint = Make("ThrowPoint", new Vector3(1, 0, 0), swordOrigin);
         GameObject invulnerableFX = Shown("InvulnerableFX", Vector3.zero, player, "Untagged", false);
-        GameObject wallDetector = Make("WallDetector", new Vector3(0.8f, 0.5f, 0), player);
+        GameObject wallDetector = Make("WallDetector", Vector3.zero, throwPoint);
         Box(wallDetector, new Vector3(0.6f, 0.6f, 1), true);
         wallDetector.AddComponent<WallDetection>();
         Animator playerAnimator = Make("PlayerAnimator", Vector3.zero, player).AddComponent<Animator>();

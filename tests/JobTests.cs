@@ -80,7 +80,9 @@ public class JobTests
     public void J4_MoveAndJump()
     {
         Level();
-        Play("25 D");
+        Play("10 D");
+        Assert.True(Player().GetComponent<AudioSource>().isPlaying);
+        Play("15 D");
         Assert.Equal(2.5f, At("Player").x, 1);
         Assert.InRange(Player().GetComponent<AudioSource>().pitch, 0.5f, 0.55f);
         Play("25 Horizontal=1");
@@ -101,6 +103,7 @@ public class JobTests
         Put("Player", -3, 1);
         Play("60 A");
         Assert.True(At("Barrel").x < -5.1f);
+        Assert.Equal(1f, At("Barrel").y, 2);
     }
 
     [Fact]

@@ -2,6 +2,7 @@
 // controller as boxes, rigidbodies, animator, audio, renderers, camera, navigation and UI. No
 // picture or sound is made; the host prints what would be on screen.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -35,6 +36,50 @@ namespace UnityEngine
             other.Box(out m2, out h2);
             return Math.Abs(m1.x - m2.x) < h1.x + h2.x && Math.Abs(m1.y - m2.y) < h1.y + h2.y && Math.Abs(m1.z - m2.z) < h1.z + h2.z;
         }
+
+        /// <summary>
+        /// Moves this collider's object along y, then x, then z, stopping against solid colliders;
+        /// calls onHit with each one touched and the point of contact.
+        /// </summary>
+        internal CollisionFlags Sweep(Vector3 motion, Action<Collider, Vector3> onHit)
+        {
+            CollisionFlags flags = CollisionFlags.None;
+            float[] move = { motion.y, motion.x, motion.z };
+            for (int step = 0; step < 3; step++)
+            {
+                int axis = step == 0 ? 1 : step == 1 ? 0 : 2;
+                float d = move[step];
+                if (d == 0) continue;
+                Vector3 m1, h1;
+                Box(out m1, out h1);
+                Collider hit = null;
+                foreach (Collider solid in EngineHost.Solids(gameObject))
+                {
+                    Vector3 m2, h2;
+                    solid.Box(out m2, out h2);
+                    bool across = true;
+                    for (int other = 0; other < 3; other++)
+                        if (other != axis && Math.Abs(Get(m1, other) - Get(m2, other)) >= Get(h1, other) + Get(h2, other)) across = false;
+                    if (!across) continue;
+                    float gap = d > 0 ? (Get(m2, axis) - Get(h2, axis)) - (Get(m1, axis) + Get(h1, axis))
+                                      : (Get(m2, axis) + Get(h2, axis)) - (Get(m1, axis) - Get(h1, axis));
+                    if (d > 0 && gap >= -1e-3f && gap < d) { d = Math.Max(gap, 0); hit = solid; }
+                    if (d < 0 && gap <= 1e-3f && gap > d) { d = Math.Min(gap, 0); hit = solid; }
+                }
+                Vector3 delta = Vector3.zero;
+                Set(ref delta, axis, d);
+                transform.position += delta;
+                if (hit != null)
+                {
+                    flags |= axis != 1 ? CollisionFlags.Sides : move[step] < 0 ? CollisionFlags.Below : CollisionFlags.Above;
+                    if (onHit != null) onHit(hit, transform.position + delta.normalized * Get(h1, axis));
+                }
+            }
+            return flags;
+        }
+
+        internal static float Get(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
+        internal static void Set(ref Vector3 v, int i, float f) { if (i == 0) v.x = f; else if (i == 1) v.y = f; else v.z = f; }
     }
 
     public class BoxCollider : Collider
@@ -74,7 +119,6 @@ namespace UnityEngine
         /// </summary>
         public CollisionFlags Move(Vector3 motion)
         {
-            CollisionFlags flags = CollisionFlags.None;
             // First out of any solid it was put inside, along the shortest way.
             foreach (Collider solid in EngineHost.Solids(gameObject))
             {
@@ -92,47 +136,12 @@ namespace UnityEngine
                 }
                 transform.position += push;
             }
-            float[] move = { motion.y, motion.x, motion.z };
-            for (int step = 0; step < 3; step++)
-            {
-                int axis = step == 0 ? 1 : step == 1 ? 0 : 2;
-                float d = move[step];
-                if (d == 0) continue;
-                Vector3 m1, h1;
-                Box(out m1, out h1);
-                Collider hit = null;
-                foreach (Collider solid in EngineHost.Solids(gameObject))
-                {
-                    Vector3 m2, h2;
-                    solid.Box(out m2, out h2);
-                    bool across = true;
-                    for (int other = 0; other < 3; other++)
-                        if (other != axis && Math.Abs(Get(m1, other) - Get(m2, other)) >= Get(h1, other) + Get(h2, other)) across = false;
-                    if (!across) continue;
-                    float gap = d > 0 ? (Get(m2, axis) - Get(h2, axis)) - (Get(m1, axis) + Get(h1, axis))
-                                      : (Get(m2, axis) + Get(h2, axis)) - (Get(m1, axis) - Get(h1, axis));
-                    if (d > 0 && gap >= -1e-3f && gap < d) { d = Math.Max(gap, 0); hit = solid; }
-                    if (d < 0 && gap <= 1e-3f && gap > d) { d = Math.Min(gap, 0); hit = solid; }
-                }
-                Vector3 delta = Vector3.zero;
-                Set(ref delta, axis, d);
-                transform.position += delta;
-                if (hit != null)
-                {
-                    flags |= axis != 1 ? CollisionFlags.Sides : move[step] < 0 ? CollisionFlags.Below : CollisionFlags.Above;
-                    Vector3 m2, h2;
-                    hit.Box(out m2, out h2);
-                    ControllerColliderHit info = new ControllerColliderHit { collider = hit, point = transform.position + delta.normalized * Get(h1, axis) };
-                    gameObject.SendMessage("OnControllerColliderHit", info);
-                }
-            }
+            CollisionFlags flags = Sweep(motion, (hit, point) =>
+                gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = hit, point = point }, SendMessageOptions.DontRequireReceiver));
             m_Grounded = (flags & CollisionFlags.Below) != 0;
             m_Velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
             return flags;
         }
-
-        static float Get(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
-        static void Set(ref Vector3 v, int i, float f) { if (i == 0) v.x = f; else if (i == 1) v.y = f; else v.z = f; }
     }
 
     public enum ForceMode { Force, Impulse }
@@ -148,10 +157,16 @@ namespace UnityEngine
         public bool isKinematic;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-        /// <summary>A non-kinematic body of unit mass moves by the velocity change the force gives, over one physics step.</summary>
+        /// <summary>
+        /// A non-kinematic body of unit mass moves by the velocity change the force gives, over one
+        /// physics step, stopping against solid colliders.
+        /// </summary>
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
         {
-            if (!isKinematic) transform.position += force * Time.fixedDeltaTime;
+            if (isKinematic) return;
+            Collider body = GetComponent<Collider>();
+            if (body) body.Sweep(force * Time.fixedDeltaTime, null);
+            else transform.position += force * Time.fixedDeltaTime;
         }
     }
 
@@ -198,26 +213,45 @@ namespace UnityEngine
         public AudioClip(string clipName, float seconds) { name = clipName; length = seconds; }
     }
 
-    /// <summary>Keeps when it was told to play; no sound is made.</summary>
+    /// <summary>Keeps what it was told to play and when; no sound is made.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float pitch = 1f;
+        public bool loop;
         double m_StartTime = -1;
+        List<KeyValuePair<AudioClip, double>> m_OneShots = new List<KeyValuePair<AudioClip, double>>();
 
         public void Play() { PlayDelayed(0); }
         public void PlayDelayed(float delay) { m_StartTime = Time.m_Time + delay; }
-        public void Stop() { m_StartTime = -1; }
-        public void PlayOneShot(AudioClip oneShot) { }
+        public void Stop() { m_StartTime = -1; m_OneShots.Clear(); }
 
-        public bool isPlaying
+        /// <summary>Plays the clip once for its length beside the source's own; clip stays as it is.</summary>
+        public void PlayOneShot(AudioClip oneShot)
+        {
+            m_OneShots.RemoveAll(shot => Time.m_Time >= shot.Value + shot.Key.length);
+            if (oneShot) m_OneShots.Add(new KeyValuePair<AudioClip, double>(oneShot, Time.m_Time));
+        }
+
+        public bool isPlaying { get { return clipsPlaying.Count > 0; } }
+
+        /// <summary>Host hook: the clips playing now, the source's own (held by loop) then its one-shots.</summary>
+        public List<AudioClip> clipsPlaying
         {
             get
             {
-                return enabled && m_StartTime >= 0 && Time.m_Time >= m_StartTime - 1e-5
-                    && (clip == null || Time.m_Time < m_StartTime + clip.length);
+                List<AudioClip> playing = new List<AudioClip>();
+                if (!enabled) return playing;
+                if (clip && m_StartTime >= 0 && Time.m_Time >= m_StartTime - 1e-5 && (loop || Time.m_Time < m_StartTime + clip.length))
+                    playing.Add(clip);
+                foreach (KeyValuePair<AudioClip, double> shot in m_OneShots)
+                    if (Time.m_Time < shot.Value + shot.Key.length) playing.Add(shot.Key);
+                return playing;
             }
         }
+
+        /// <summary>A disabled source stops, as in Unity.</summary>
+        internal override void EngineUpdate() { if (!enabled) Stop(); }
     }
 
     [Serializable]

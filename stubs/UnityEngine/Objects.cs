@@ -241,11 +241,14 @@ namespace UnityEngine
             return default(T);
         }
 
-        /// <summary>Calls the named method on every script of this object.</summary>
-        public void SendMessage(string methodName, object value = null)
+        /// <summary>Calls the named method on every script of this object; an error if none has it and one is required.</summary>
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
+            bool received = false;
             foreach (Component c in m_Components.ToArray())
-                if (c is MonoBehaviour) EngineHost.Call(c, methodName, value);
+                if (c is MonoBehaviour) received |= EngineHost.Call(c, methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
@@ -374,6 +377,7 @@ namespace UnityEngine
     }
 
     public enum Space { World, Self }
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public sealed class Coroutine
     {
