@@ -166,7 +166,9 @@ public class JobTests
     public void J8_Teleport()
     {
         Level();
-        Play("20 Fire1 " + Aim(8, 4));
+        Play("20 Fire1 " + Aim(8, 4), "1 Fire1 Fire2");
+        Assert.Equal(0f, At("Player").x, 2);
+        Play("10 Fire1");
         Vector3 sword = At("Sword(Clone)");
         Play("1 Fire1 Fire2");
         Assert.True(Get<ParticleSystem>("TeleportFX").isPlaying);
@@ -183,7 +185,7 @@ public class JobTests
         Assert.True(At("Player").y < hang);
 
         Level();
-        Play("20 Fire1 " + Aim(0, 9), "1 Fire1 Fire2", "5");
+        Play("30 Fire1 " + Aim(0, 9), "1 Fire1 Fire2", "5");
         Assert.Equal(1f, At("Player").y, 2);
         Assert.NotNull(Find("Sword(Clone)"));
     }
@@ -420,7 +422,7 @@ public class JobTests
     public void J18_EndScreen()
     {
         Level();
-        Play("20 Fire1 " + Aim(20, 0.5f), "5 Fire1 Fire2", "30 " + Aim(8, 20), "20 Fire1", "5 Fire1 Fire2");
+        Play("30 Fire1 " + Aim(20, 0.5f), "5 Fire1 Fire2", "30 " + Aim(8, 20), "30 Fire1", "5 Fire1 Fire2");
         string screen = Host.Screen();
         Assert.Contains("[Sentence] You escaped the dungeon", screen);
         Assert.Contains("[NumberEnemies] 0 of 5 enemies killed", screen);
@@ -440,7 +442,7 @@ public class JobTests
     public void J19_ExitToAnotherScene()
     {
         Level();
-        Play("20 Fire1 " + Aim(-6, 9), "5 Fire1 Fire2", "2");
+        Play("30 Fire1 " + Aim(-6, 9), "5 Fire1 Fire2", "2");
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
 

@@ -205,22 +205,27 @@ public class RuleTests
     }
 
     [Fact]
-    public void TeleportCountResetsOnLandingAfterAnAirborneThrow()
+    public void TeleportAfterAnAirborneThrowWaitsForLandingWhichResetsTheCount()
     {
         Level();
         Put("Player", 80, 1);
-        Play("20 Fire1 " + Aim(80, 20), "1 Fire1 Fire2", "5");
+        Play("30 Fire1 " + Aim(80, 20), "1 Fire1 Fire2", "10");
         Assert.Equal(9f, At("Player").y, 0);
         float x = At("Player").x;
-        Play("20 Fire1 " + Aim(100, 9), "1 Fire1 Fire2", "5");
-        Assert.Equal(x + 8, At("Player").x, 0);
-        x = At("Player").x;
-        Play("20 Fire1 " + Aim(100, 9), "1 Fire1 Fire2", "5");
+        Play("30 Fire1 " + Aim(100, 9), "1 Fire1 Fire2", "5");
         Assert.Equal(x, At("Player").x, 2);
-        Play("100");
+        Play("100 Fire1");
         Assert.Equal(1f, At("Player").y, 2);
-        Play("20 Fire1 " + Aim(120, 1), "1 Fire1 Fire2", "5");
+        Play("1 Fire1 Fire2", "5");
         Assert.Equal(x + 8, At("Player").x, 0);
+        Play("100");
+        x = At("Player").x;
+        Play("30 Fire1 " + Aim(120, 1), "1 Fire1 Fire2", "5");
+        Assert.Equal(x + 8, At("Player").x, 0);
+        Play("60");
+        x = At("Player").x;
+        Play("30 Fire1 " + Aim(120, 1), "1 Fire1 Fire2", "5");
+        Assert.Equal(x, At("Player").x, 2);
     }
 
     [Fact]
@@ -234,7 +239,7 @@ public class RuleTests
         Play("51");
         Assert.Null(Find("InvulnerableFX"));
 
-        Play("20 Fire1 " + Aim(8, 4), "1 Fire1 Fire2");
+        Play("30 Fire1 " + Aim(8, 4), "1 Fire1 Fire2");
         Player().GetHit();
         Assert.True(Player().GetIsAlive());
         Play("10", "60");

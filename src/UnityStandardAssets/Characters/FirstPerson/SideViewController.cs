@@ -331,7 +331,9 @@ namespace UnityStandardAssets.Characters.FirstPerson {
         m_ThrownWeapon = Instantiate(m_AttObj, m_PointOrigine.transform.position, m_AttObj.transform.rotation);
         m_ThrownWeapon.GetComponent<SwordMov>().RotateVisual(swordInitialRotation);
         m_IsAttacking = true;
-        // Throwing while airborne delays teleporting until the next landing.
+        // Teleporting waits m_DelayBeforeCanTeleport; throwing while airborne delays it until the
+        // next landing.
+        m_CanTeleport = false;
         StartCoroutine(CanTeleport());
       }
     }
