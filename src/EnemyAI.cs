@@ -415,7 +415,7 @@ public class EnemyAI : MonoBehaviour
                         else
                         {
                             //Spawn prefab
-                            GameObject myArrow = Instantiate(m_Definition.m_ProjectilePrefab, m_Definition.m_Origine.transform.position, new Quaternion(0, 0, 0, 0)) as GameObject;
+                            GameObject myArrow = Instantiate(m_Definition.m_ProjectilePrefab, m_Definition.m_Origine.transform.position, Quaternion.identity) as GameObject;
                             myArrow.GetComponent<ArrowMove>().SetTarget(Player, m_Definition.m_Speed);
                             m_DelayTime = m_Definition.m_RangeDelay;
                         }

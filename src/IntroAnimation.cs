@@ -38,7 +38,7 @@ public class IntroAnimation : MonoBehaviour {
       m_Anim.SetTrigger("ExitAnimation");
       StartCoroutine(StartingGame());
       if(m_ControlMenuActive) {
-        StopCoroutine(StartingGame());
+        StopAllCoroutines();
         StartCoroutine(ForcedStartingGame());
       }
     }

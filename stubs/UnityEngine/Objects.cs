@@ -297,7 +297,7 @@ namespace UnityEngine
         internal bool m_Awoken, m_Started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutine(this, routine); }
+        public void StopAllCoroutines() { EngineHost.StopAllCoroutines(this); }
         public void Invoke(string methodName, float time) { EngineHost.Invoke(this, methodName, time); }
     }
 
