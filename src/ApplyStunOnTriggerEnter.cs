@@ -29,10 +29,10 @@ public class ApplyStunOnTriggerEnter : MonoBehaviour
             float delay = CalculateStunDelay();
             if (delay > 0)
             {
-                Stunable unusedStunable = collider.gameObject.GetComponent<Stunable>();
-                if (unusedStunable != null)
+                Stunable stunable = collider.gameObject.GetComponent<Stunable>();
+                if (stunable != null)
                 {
-                    unusedStunable.StunForDelay(delay);
+                    stunable.StunForDelay(delay);
                     // Pushes the target away from this object along the line between them, in
                     // world space so the target's own rotation does not turn the push.
                     collider.gameObject.transform.Translate((collider.gameObject.transform.position - gameObject.transform.position).normalized * m_PushbackValue, Space.World);

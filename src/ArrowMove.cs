@@ -28,11 +28,11 @@ public class ArrowMove : MonoBehaviour
             transform.position += m_Target * m_Speed * Time.deltaTime ;
         }
     }
-    public void SetTarget(GameObject other, float s)
+    public void SetTarget(GameObject other, float speed)
     {
         m_Target = other.transform.position;
         m_Position = transform.position;
-        m_Speed = s;
+        m_Speed = speed;
 
         //set the rotation accordingly
         float angle = AngleBetweenTwoPoints(m_Position, m_Target);

@@ -515,9 +515,9 @@ public class EnemyAI : MonoBehaviour
         }
     }
 
-    public void SetStuned(bool s)
+    public void SetStuned(bool isStuned)
     {
-        m_IsStuned = s;
+        m_IsStuned = isStuned;
     }
 
     private void OnDrawGizmosSelected()

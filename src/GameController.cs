@@ -159,8 +159,8 @@ public class GameController : MonoBehaviour {
     {
         return m_Heures;
     }
-    public void EnableMusic(bool m) // Enable the music in the game
+    public void EnableMusic(bool enable) // Enable the music in the game
     {
-        m_MusicController.SetActiveMusic(m);
+        m_MusicController.SetActiveMusic(enable);
     }
 }

@@ -221,9 +221,9 @@ public class HUDController : MonoBehaviour
         m_PauseMenu.SetActive(true);
     }
 
-    public void SetCanPaused(bool m)
+    public void SetCanPaused(bool canPause)
     {
-        m_CanPaused = m;
+        m_CanPaused = canPause;
     }
 
     public void SetAnimation()

@@ -18,9 +18,9 @@ public class IntroUI : MonoBehaviour {
 
     }
 
-    public void SetAnimation(bool m)
+    public void SetAnimation(bool animationState)
     {
-        m_AnimationState = m;
+        m_AnimationState = animationState;
     }
 
     public bool GetAnimationState()

@@ -39,9 +39,9 @@ public class Music : MonoBehaviour
         }
     }
 
-    public void SetActiveMusic(bool m)
+    public void SetActiveMusic(bool active)
     {
-        m_Start.enabled = m;
-        m_Loop.enabled = m;
+        m_Start.enabled = active;
+        m_Loop.enabled = active;
     }
 }

@@ -21,17 +21,17 @@ public class SwordAttack : MonoBehaviour
     {
         if(other.CompareTag("Enemy"))
         {
-            Enemy m_Enemy = other.GetComponent<Enemy>();
-            if(m_Enemy != null)
+            Enemy enemy = other.GetComponent<Enemy>();
+            if(enemy != null)
             {
-                m_Enemy.GetHit();
+                enemy.GetHit();
             }
 
             // Checked separately, so an enemy may carry both components and receive both calls.
-            EnemyAI m_EnemyAI = other.GetComponent<EnemyAI>();
-            if(m_EnemyAI != null)
+            EnemyAI enemyAI = other.GetComponent<EnemyAI>();
+            if(enemyAI != null)
             {
-                m_EnemyAI.Hit(1);
+                enemyAI.Hit(1);
             }
         }
 

@@ -93,8 +93,8 @@ public class SwordMov : MonoBehaviour {
     return m_CanReturn;
   }
 
-  public void SetReturn(bool m) {
-    m_IsReturning = m;
+  public void SetReturn(bool isReturning) {
+    m_IsReturning = isReturning;
     // Any call marks the sword as recallable, including one that passes false.
     m_CanReturn = true;
   }

@@ -103,8 +103,8 @@ namespace UnityStandardAssets.Characters.FirstPerson {
     private void Update() {
       isgrounded = m_CharacterController.isGrounded;
 
-      float vSens = Input.GetAxis("Right_Horizontal");
-      float hSens = Input.GetAxis("Right_Vertical");
+      float rightHorizontal = Input.GetAxis("Right_Horizontal");
+      float rightVertical = Input.GetAxis("Right_Vertical");
       if (m_IsAlive) {
         // Landing after a throw made in the air clears the teleport count. After Start, this is
         // the only place m_TimeTeleported is reset.
@@ -132,7 +132,7 @@ namespace UnityStandardAssets.Characters.FirstPerson {
           m_MoveDir.y = 0f;
         }
         m_PreviouslyGrounded = m_CharacterController.isGrounded;
-        Vector3 joyStick = new Vector3(hSens, 0, -vSens);
+        Vector3 joyStick = new Vector3(rightVertical, 0, -rightHorizontal);
         if (joyStick.x != 0 || joyStick.z != 0) {
           // Right_Horizontal = 1 gives 0 degrees, which matches the idle right-facing pose.
           // Right_Vertical = 1 gives -270, the same as 90 about Z.
@@ -200,11 +200,11 @@ namespace UnityStandardAssets.Characters.FirstPerson {
         }
 
         ///ATTACK
-        float isAttacking = Input.GetAxis("Fire1");
-        float isTeleporting = Input.GetAxis("Fire2");
+        float attackInput = Input.GetAxis("Fire1");
+        float teleportInput = Input.GetAxis("Fire2");
         // Holding Fire1 keeps calling Attack, which throws only when allowed. Releasing it recalls
         // the sword once the sword has reached its target.
-        if (isAttacking != 0) {
+        if (attackInput != 0) {
           Attack();
         }
         else if (m_IsAttacking) {
@@ -213,7 +213,7 @@ namespace UnityStandardAssets.Characters.FirstPerson {
             swordController.SetReturn(true);
         }
         // fire2
-        if (m_IsAttacking && isTeleporting != 0 && !isInsideBar && m_CanTeleport
+        if (m_IsAttacking && teleportInput != 0 && !isInsideBar && m_CanTeleport
             && m_TimeTeleported < m_TeleportNum) {
           m_TimeTeleported++;
           Teleport();
@@ -342,12 +342,12 @@ namespace UnityStandardAssets.Characters.FirstPerson {
       m_IsAttacking = value;
     }
 
-    public void SetCanAttack(bool m) {
-      m_CanAttack = m;
+    public void SetCanAttack(bool canAttack) {
+      m_CanAttack = canAttack;
     }
 
-    public void SetIsInsideBar(bool m) {
-      isInsideBar = m;
+    public void SetIsInsideBar(bool insideBar) {
+      isInsideBar = insideBar;
     }
 
     /// <summary>
