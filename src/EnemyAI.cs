@@ -415,7 +415,7 @@ public class EnemyAI : MonoBehaviour
                         else
                         {
                             //Spawn prefab
-                            GameObject myArrow = Instantiate(m_Definition.m_ProjectilePrefab, m_Definition.m_Origine.transform.position, Quaternion.identity) as GameObject;
+                            GameObject myArrow = Instantiate(m_Definition.m_ProjectilePrefab, m_Definition.m_Origine.transform.position, Quaternion.identity);
                             myArrow.GetComponent<ArrowMove>().SetTarget(Player, m_Definition.m_Speed);
                             m_DelayTime = m_Definition.m_RangeDelay;
                         }
@@ -467,7 +467,6 @@ public class EnemyAI : MonoBehaviour
             if (ai != null && ! ai.IsActivated)
             {
                 ai.TryActivate(Vector3.Distance(this.transform.position, enemyGO.transform.position));
-                Animator anim = GetComponentInChildren<Animator>();
             }
         }
     }

@@ -39,8 +39,6 @@ public class GroundAttack : MonoBehaviour {
     // Update is called once per frame
     void Update ()
     {
-        float fire3 = Input.GetAxis("Fire3");
-
         if (Input.GetKeyDown(KeyCode.Space))
         {
             // The slam only starts in the air; the side-view controller is turned off while it
