@@ -393,7 +393,7 @@ public class EnemyAI : MonoBehaviour
                 {
                     if (!CanAttackMelee)
                     {
-                        // Gap 5 - 3 = 2 units further away from the player along x.
+                        // E.g. min range 5 at distance 3 moves it 2 units away from the player along x.
                         m_Agent.destination = new Vector3(transform.position.x + ((Player.transform.position.x < transform.position.x) ? 1 : -1 ) * (m_Definition.m_MinAttackRange - distance),
                                                           transform.position.y, transform.position.z);
                         idle = false;
